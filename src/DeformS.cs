@@ -205,7 +205,7 @@ public class DeformS : MonoBehaviour {
             mesh.RecalculateNormals();
             mesh.RecalculateBounds();
 
-            if (updateColliderOnBounce)
+            if (updateColliderOnBounceBack)
                 GetComponent<MeshCollider>().sharedMesh = mesh;
         }
 
