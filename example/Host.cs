@@ -103,11 +103,11 @@ public class Host
     {
         Engine.Frame(0.02f);
         Transform car = main.goModel;
-        if (!car || car.GetComponent<Rigidbody>().velocity.z <= 0 || car.position.z + 1 < wallZ)
+        Rigidbody body = car ? car.GetComponent<Rigidbody>() : null;
+        if (!body || body.velocity.z <= 0 || car.position.z + 1 < wallZ)
         {
             return;
         }
-        var body = car.GetComponent<Rigidbody>();
         car.GetChild(0).gameObject.SendMessage("OnCollisionEnter", new Collision
         {
             collider = wall.GetComponent<Collider>(),

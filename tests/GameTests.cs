@@ -134,7 +134,7 @@ public class GameTests
     public void TapsThrowProjectilesOnlyOnTheGameScreen()
     {
         h.Run("tap 400 240");
-        Assert.Empty(Engine.roots.Where(r => r.name == "Projectile(Clone)"));
+        Assert.DoesNotContain(Engine.roots, r => r.name == "Projectile(Clone)");
         Play();
         h.Run("tap 400 240");
         GameObject shot = Engine.roots.Single(r => r.name == "Projectile(Clone)");
