@@ -88,8 +88,7 @@ public class GameObject : Object
 
     public void SendMessage(string methodName, object value)
     {
-        foreach (var c in components.ToArray())
-            if (c.GetType().GetMethod(methodName, Engine.flags) != null) Engine.Call(c, methodName, value);
+        foreach (var c in components.ToArray()) Engine.Call(c, methodName, value);
     }
 
     /// <summary>The first active object in the scene with the tag.</summary>
