@@ -133,6 +133,7 @@ public class MainController : MonoBehaviour {
         else
         {
             AdController.ShowInterstitial(AdController.ADProvider.UnityAD);
+            StopCoroutine("LoadingScene");
             SetScreen(0);
         }
     }

@@ -168,6 +168,10 @@ public class GameTests
         Assert.False(Logged("Application.Quit"));
         h.Run("key Escape");
         Assert.True(Logged("Application.Quit"));
+        h.Run("click MainController.SetScreen 1");
+        h.Run("key Escape");
+        h.Run("wait 2.02");
+        Assert.Equal(0, h.main.screenN);
     }
 
     [Fact]

@@ -48,6 +48,10 @@ public class MonoBehaviour : Component
         Engine.coroutines.Add((this, routine, 0));
         Engine.Resume(Engine.coroutines.Count - 1);
     }
+
+    /// <summary>Drops this behaviour's running coroutines of the named method.</summary>
+    public void StopCoroutine(string methodName) =>
+        Engine.coroutines.RemoveAll(c => c.owner == this && c.routine.GetType().Name.StartsWith("<" + methodName + ">"));
 }
 
 public class GameObject : Object
