@@ -84,20 +84,18 @@ public class DeformS : MonoBehaviour {
                 fx.SetActive(true);
                 sleep = false;
                 Vector3[] verts = mesh.vertices;
-                // Despite its name this matrix converts world to local, which is what contact
-                // points need before comparing with mesh vertices.
-                Matrix4x4 localToWorld = transform.worldToLocalMatrix;
+                Matrix4x4 worldToLocal = transform.worldToLocalMatrix;
 
                 for (int i = 0; i < verts.Length; i++)
                 {
                     foreach (ContactPoint contact in collision.contacts)
                     {
                         Vector3 point = contact.point;
-                        point = localToWorld.MultiplyPoint(point);
+                        point = worldToLocal.MultiplyPoint(point);
 
                         // Impact is velocity times the heavier mass, so a light car still dents
                         // hard against a heavy rigidbody.
-                        Vector3 forceModified = localToWorld.MultiplyVector(collision.relativeVelocity * UsedMass(collision));
+                        Vector3 forceModified = worldToLocal.MultiplyVector(collision.relativeVelocity * UsedMass(collision));
                         float dist = (point - verts[i]).magnitude;
                         if (dist < deformRadius)
                         {
@@ -150,9 +148,9 @@ public class DeformS : MonoBehaviour {
         {
             sleep = false;
             Vector3[] verts = mesh.vertices;
-            Matrix4x4 localToWorld = transform.worldToLocalMatrix;
-            point = localToWorld.MultiplyPoint(point);
-            direction = localToWorld.MultiplyVector(direction);
+            Matrix4x4 worldToLocal = transform.worldToLocalMatrix;
+            point = worldToLocal.MultiplyPoint(point);
+            direction = worldToLocal.MultiplyVector(direction);
             for (int i = 0; i < verts.Length; i++)
             {
 
