@@ -15,7 +15,7 @@ public class RotationAcceleration : MonoBehaviour {
 
     public bool tremor = false;
 
-    private Vector2 tmp;
+    private Vector2 velocity;
     private Vector2 cur;
     private float cameraMovementSpeed = 0.4f;
     public float tm = 0.5f;
@@ -41,7 +41,7 @@ public class RotationAcceleration : MonoBehaviour {
             yc += Random.Range(-0.07f, 0.07f);
         }
         // SmoothDamp with time tm damps sensor noise before the reading becomes an angle.
-        cur = Vector2.SmoothDamp(cur, new Vector2(yc, -Input.acceleration.z), ref tmp, tm);
+        cur = Vector2.SmoothDamp(cur, new Vector2(yc, -Input.acceleration.z), ref velocity, tm);
         
         vRotation += xr * cameraMovementSpeed;
 
