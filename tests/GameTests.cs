@@ -5,7 +5,7 @@ using Xunit;
 // The engine stand-in is static, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job of the game through the example's scene, as the program joins the scripts.</summary>
+/// <summary>What the game does, through the example's scene, as the program joins the scripts.</summary>
 public class GameTests
 {
     readonly Host h;
